@@ -1,6 +1,5 @@
 // Stands in for the phone's System.Windows: the application, its resources and elements, MessageBox.
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Markup;
@@ -35,7 +34,7 @@ namespace System.Windows
         {
             string[] parts = uriResource.OriginalString.TrimStart('/').Split(";component/");
             Assembly assembly = AppDomain.CurrentDomain.GetAssemblies().First(a => a.GetName().Name == parts[0]);
-            return new StreamResourceInfo(assembly.GetManifestResourceStream(parts[1]), null);
+            return new StreamResourceInfo(assembly.GetManifestResourceStream(parts[1]));
         }
 
         public static void LoadComponent(object component, Uri resourceLocator)
@@ -46,14 +45,6 @@ namespace System.Windows
 
     public class ApplicationUnhandledExceptionEventArgs : EventArgs
     {
-        public ApplicationUnhandledExceptionEventArgs(Exception ex, bool handled)
-        {
-            ExceptionObject = ex;
-            Handled = handled;
-        }
-
-        public Exception ExceptionObject { get; set; }
-
         public bool Handled { get; set; }
     }
 

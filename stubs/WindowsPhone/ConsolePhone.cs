@@ -66,7 +66,7 @@ namespace WindowsPhone
                 }
                 catch (Exception e)
                 {
-                    ApplicationUnhandledExceptionEventArgs args = new ApplicationUnhandledExceptionEventArgs(e, false);
+                    ApplicationUnhandledExceptionEventArgs args = new ApplicationUnhandledExceptionEventArgs();
                     Application.Current.OnUnhandledException(args);
                     if (!args.Handled)
                     {

@@ -26,11 +26,11 @@ namespace Microsoft.Phone.Controls
     public class PhoneApplicationFrame : UIElement
     {
         // The back stack, the page shown on top.
-        private readonly Stack<(PhoneApplicationPage Page, Uri Source)> pages = new Stack<(PhoneApplicationPage, Uri)>();
+        private readonly Stack<PhoneApplicationPage> pages = new Stack<PhoneApplicationPage>();
 
         public object Content
         {
-            get { return pages.Peek().Page; }
+            get { return pages.Peek(); }
         }
 
         public event EventHandler<NavigationEventArgs> Navigated;
@@ -51,7 +51,7 @@ namespace Microsoft.Phone.Controls
                 page.NavigationContext.QueryString[nameValue[0]] = Uri.UnescapeDataString(nameValue[1]);
             }
             page.NavigationService = new NavigationService(this);
-            pages.Push((page, source));
+            pages.Push(page);
             Show();
             // As on load, a page's Pivot selects its first item.
             Pivot pivot = page.All().OfType<Pivot>().FirstOrDefault();
@@ -73,9 +73,9 @@ namespace Microsoft.Phone.Controls
 
         private void Show()
         {
-            NavigationEventArgs e = new NavigationEventArgs(Content, pages.Peek().Source);
+            NavigationEventArgs e = new NavigationEventArgs();
             Navigated?.Invoke(this, e);
-            pages.Peek().Page.OnNavigatedTo(e);
+            pages.Peek().OnNavigatedTo(e);
         }
     }
 
