@@ -97,6 +97,8 @@ namespace BaiduRSS
             string typeNews = pivotNewsType.SelectedIndex == 0 ? "focus" : "news";
             string strUri = string.Format("/Category/Category.xaml?title={0}&newsType={1}", title, typeNews);
             NavigationService.Navigate(new Uri(strUri, UriKind.Relative));
+            // Cleared so that the same group can be tapped again after back.
+            lst.SelectedIndex = -1;
         }
     }
 }

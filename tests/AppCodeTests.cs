@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using BaiduRSS.App_Code;
@@ -12,16 +13,24 @@ namespace BaiduRSS.Tests
     public class AppCodeTests
     {
         [Fact]
-        public void RssManagerReadsItemFieldsWrittenInCdata()
+        public void RssManagerReadsItemFieldsWithOrWithoutCdata()
         {
             string feed = "<rss><channel><title><![CDATA[频道]]></title><item>"
                 + "<title><![CDATA[春耕]]></title><link><![CDATA[http://news.example.cn/a.html]]></link>"
                 + "<pubDate><![CDATA[2012-05-02T08:55:00.000Z]]></pubDate><source><![CDATA[新华网]]></source>"
                 + "<author><![CDATA[记者]]></author><description><![CDATA[<b>国内</b>news<br/>新闻]]></description>"
+                + "</item><item><title>城市 &amp; 乡村</title><link>http://news.example.cn/b.html</link>"
+                + "<pubDate>2012-05-02T07:30:00.000Z</pubDate><description>&lt;p&gt;乡村&lt;/p&gt;</description>"
                 + "</item></channel></rss>";
 
-            Rss rss = Assert.Single(new RssManager().Load(feed));
+            List<Rss> items = new RssManager().Load(feed);
 
+            Assert.Equal(2, items.Count);
+            Assert.Equal("城市 & 乡村", items[1].Title);
+            Assert.Equal("http://news.example.cn/b.html", items[1].Link);
+            Assert.Null(items[1].Author);
+            Assert.Equal("乡村", items[1].Description);
+            Rss rss = items[0];
             Assert.Equal("春耕", rss.Title);
             Assert.Equal("http://news.example.cn/a.html", rss.Link);
             Assert.Equal(new System.DateTime(2012, 5, 2, 8, 55, 0), rss.PubDate.ToUniversalTime());

@@ -33,14 +33,15 @@ namespace BaiduRSS.Tests
         }
 
         [Theory]
-        [InlineData("1\n", "0 国际焦点\n1 军事焦点\n")]
-        [InlineData("pivot 1\n2\n", "0 财经最新\n1 科技最新\n")]
-        public void TappedGroupListsItsFeedsAndBackReturns(string taps, string feeds)
+        [InlineData("", "1\n", "0 国际焦点\n1 军事焦点\n")]
+        [InlineData("pivot 1\n", "2\n", "0 财经最新\n1 科技最新\n")]
+        public void TappedGroupListsItsFeedsAndBackReturnsToTapItAgain(string swipe, string tap, string feeds)
         {
-            string[] screens = Screens(taps + "back\n");
+            string[] screens = Screens(swipe + tap + "back\n" + tap);
 
-            Assert.Equal("BaiduRSS.Category.Category\nRSS\n分类\n" + feeds, screens[^2]);
-            Assert.StartsWith("BaiduRSS.MainPage\n", screens[^1]);
+            Assert.Equal("BaiduRSS.Category.Category\nRSS\n分类\n" + feeds, screens[^3]);
+            Assert.StartsWith("BaiduRSS.MainPage\n", screens[^2]);
+            Assert.Equal(screens[^3], screens[^1]);
         }
     }
 

@@ -48,14 +48,13 @@ namespace BaiduRSS.App_Code
 
             //去除标记
             XDocument doc = XDocument.Parse(item);
-            // Fields are cut out by string position instead of XML lookups, so each tag must
-            // appear literally in the item text.
-            string title = item.Substring(StartIndex(item, "title"), Length(item, "title"));
-            string link = item.Substring(StartIndex(item, "link"), Length(item, "link"));
-            string pubDate = item.Substring(StartIndex(item, "pubDate"), Length(item, "pubDate"));
-            string source = item.Substring(StartIndex(item, "source"), Length(item, "source"));
-            string author = item.Substring(StartIndex(item, "author"), Length(item, "author"));
-            string description = item.Substring(StartIndex(item, "description"), Length(item, "description"));
+            // Fields are read as XML, with or without CDATA; a missing one is null.
+            string title = (string)doc.Root.Element("title");
+            string link = (string)doc.Root.Element("link");
+            string pubDate = (string)doc.Root.Element("pubDate");
+            string source = (string)doc.Root.Element("source");
+            string author = (string)doc.Root.Element("author");
+            string description = (string)doc.Root.Element("description") ?? string.Empty;
             //去除description中非汉字的内容
             string newDescription = SerDescription(description);
 
