@@ -52,23 +52,23 @@ namespace BaiduRSS.Category
         private void InitialFocus(string title)
         {
             string xml = XMLManager.LoadXML("FocusNews.xml");
-            var list = Resut(title,xml);
+            var list = Result(title,xml);
             lstCategory.ItemsSource = list;
         }
        
         private void InitialNews(string title)
         {
             string xml = XMLManager.LoadXML("NewNews.xml");
-            var list = Resut(title, xml);
+            var list = Result(title, xml);
             lstCategory.ItemsSource = list;
         }
         //解析xml文件
-        private List<string> Resut(string title,string xmlContent)
+        private List<string> Result(string title,string xmlContent)
         {
             XDocument doc = XDocument.Parse(xmlContent);
             // Every Type element whose name equals the chosen group; the first one is used below.
-            var resutlType = doc.Descendants("Type").Where(del => del.Attribute("name").Value == title).ToList();
-            string resultAero = resutlType[0].ToString();
+            var resultType = doc.Descendants("Type").Where(del => del.Attribute("name").Value == title).ToList();
+            string resultAero = resultType[0].ToString();
             // The matching Type is parsed again on its own, so the Descendants call below sees
             // only that group's Aero entries.
             doc =XDocument.Parse(resultAero);
