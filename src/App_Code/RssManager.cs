@@ -28,7 +28,7 @@ namespace BaiduRSS.App_Code
             {
                 XDocument doc = XDocument.Parse(xmlContent);
                 // Each item element is handled on its own as text by SerRss.
-                List<XElement> element = doc.Descendants("item").Select(del => del).ToList();
+                List<XElement> element = doc.Descendants("item").ToList();
 
                 for (int i = 0; i < element.Count; i++)
                 {

@@ -25,7 +25,7 @@ namespace BaiduRSS.App_Code
             PureText = PureText.Replace("\r", "").Replace("\n", "");
             PureText = HttpUtility.HtmlDecode(PureText);
 
-            htmlLength = PureText.ToString().Length;
+            htmlLength = PureText.Length;
 
             // An empty result returns null, so the summary line shows nothing instead of "...".
             if (htmlLength == 0) return null;

@@ -45,8 +45,7 @@ namespace BaiduRSS.Category
             // message and leaves the list as it was.
             if(e.Error==null)
             {
-                var result = e.Result;
-                UpdateFeedList(result);
+                UpdateFeedList(e.Result);
             }
             else
             {
@@ -103,8 +102,7 @@ namespace BaiduRSS.Category
             XDocument doc = XDocument.Parse(xmlContent);
             // Takes the "value" of the first Aero element whose "name" equals the title, so the
             // title must name an Aero entry in that file.
-            var result = doc.Descendants("Aero").Where(del => del.Attribute("name").Value == title).Select(de => de.Attribute("value").Value).FirstOrDefault();
-            uri = result.ToString();
+            uri = doc.Descendants("Aero").Where(del => del.Attribute("name").Value == title).Select(de => de.Attribute("value").Value).FirstOrDefault();
            
         }
         private void feedListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
