@@ -18,7 +18,7 @@ namespace BaiduRSS
         public MainPage()
         {
             InitializeComponent();
-            // Created empty here and filled nowhere in the code shown.
+            // Created empty here and filled nowhere.
             dicFocus = new Dictionary<string, string>();
 
             
